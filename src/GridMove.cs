@@ -79,3 +79,5 @@ public class GridMove : MonoBehaviour
 		}
 	}
 }
+
+public enum Orientation { Horizontal, Vertical }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ChangeCarMat_Bullet350 : ChangeCarMat
+{
+}
