@@ -1,5 +1,5 @@
 // The example host: it does the engine's part. It builds the scene, then reads commands from standard
-// input, one a line, and runs at least one frame for each.
+// input, one a line, and runs at least one frame for each; look shows the screen of its frame.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -30,7 +30,10 @@ while ((line = Console.ReadLine()) != null)
 				Thread.Sleep(16);
 			}
 			break;
-		case "look": Look(); break;
+		case "look":
+			Host.Frame();
+			Look();
+			continue;
 		default:
 			Console.WriteLine("usage: key NAME | click X Y | fire | axis NAME VALUE | aim X Y Z | wait SECONDS | look");
 			continue;

@@ -48,7 +48,7 @@ namespace UnityEngine
 				b.awake = true;
 				if (b.enabled) b.Send("OnEnable");
 			}
-			foreach (var b in behaviours.Where(b => b.enabled && !b.started).ToList())
+			foreach (var b in behaviours.Where(b => b.enabled && !b.started))
 			{
 				b.started = true;
 				if (b.Send("Start") is IEnumerator routine) b.StartCoroutine(routine);

@@ -66,7 +66,6 @@ namespace UnityEngine
 		public static Matrix4x4 TRS(Vector3 t, Quaternion r, Vector3 s) => new() { m = N.Matrix4x4.CreateScale(s) * N.Matrix4x4.CreateFromQuaternion(r) * N.Matrix4x4.CreateTranslation(t) };
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new() { m = b.m * a.m };
 		public Matrix4x4 inverse { get { N.Matrix4x4.Invert(m, out var i); return new() { m = i }; } }
-		public Vector3 MultiplyPoint(Vector3 p) => N.Vector3.Transform(p, m);
 	}
 
 	public struct Rect
