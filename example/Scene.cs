@@ -13,7 +13,6 @@ public class Scene
 	public GUIText progressText, enterToSelect;
 	public GridMove gridMove;
 	public BulletExampleDynamicJS bullets;
-	public GameObject decalsPrefab;
 	public Transform[] cars;
 
 	public Scene()
@@ -23,7 +22,7 @@ public class Scene
 		mainCamera.AddComponent<Camera>();
 		mainCamera.transform.position = new Vector3(0, 2, -20);
 		bullets = mainCamera.AddComponent<BulletExampleDynamicJS>();
-		bullets.decalsPrefab = decalsPrefab = DecalsPrefab("Decals", 4);
+		bullets.decalsPrefab = DecalsPrefab("Decals", 4);
 		var wall = Box("Wall", new Vector3(0, 2, 0), new Vector3(10, 4, 1));
 		wall.AddComponent<MeshCollider>().sharedMesh = wall.AddComponent<MeshFilter>().sharedMesh = new Mesh();
 		wall.AddComponent<Renderer>();

@@ -229,7 +229,7 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
 		{
 			hit = default;
-			foreach (var c in Host.objects.Where(g => g.activeSelf).SelectMany(g => g.All<Collider>()))
+			foreach (var c in Host.All<Collider>())
 			{
 				N.Vector3 o = ray.origin, d = ray.direction, p = c.transform.position, h = (N.Vector3)c.transform.localScale / 2;
 				float near = 0, far = maxDistance;
