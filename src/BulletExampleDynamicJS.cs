@@ -95,7 +95,7 @@ public class BulletExampleDynamicJS : MonoBehaviour {
 							m_DecalsMesh.AddProjector(decalProjector);
 
 							// add the mesh to which the decal is projected to the decals mesh
-							Matrix4x4 sceneMeshMatrix = Matrix4x4.TRS(terrain.transform.position, Quaternion.identity, Vector3.one) * m_WorldToDecalsMatrix;
+							Matrix4x4 sceneMeshMatrix = m_WorldToDecalsMatrix * Matrix4x4.TRS(terrain.transform.position, Quaternion.identity, Vector3.one);
 
 							// Terrain uses only its position here, with no rotation or scale.
 							m_DecalsMesh.Add(terrain, sceneMeshMatrix);
@@ -128,8 +128,8 @@ public class BulletExampleDynamicJS : MonoBehaviour {
 								m_DecalsMesh.AddProjector(decalProjector);
 
 								// add the mesh to which the decal is projected to the decals mesh
-								Matrix4x4 sceneMeshMatrix = hit.collider.renderer.transform.worldToLocalMatrix;
-								Matrix4x4 sceneMeshWorldMatrix = hit.collider.renderer.transform.localToWorldMatrix;
+								Matrix4x4 sceneMeshMatrix = hit.collider.transform.worldToLocalMatrix;
+								Matrix4x4 sceneMeshWorldMatrix = hit.collider.transform.localToWorldMatrix;
 								m_DecalsMesh.Add(mesh, sceneMeshMatrix, sceneMeshWorldMatrix);
 
 								// cut the decal projector planes
@@ -143,7 +143,7 @@ public class BulletExampleDynamicJS : MonoBehaviour {
 					}
 				} else {
 					BulletExampleDynamicObjectJS obj = hit.collider.GetComponent<BulletExampleDynamicObjectJS>();
-					obj.AddDecalProjector(ray, hit);
+					if (obj != null) obj.AddDecalProjector(ray, hit);
 				}
 			}
 		}

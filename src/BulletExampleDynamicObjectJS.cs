@@ -44,7 +44,7 @@ public class BulletExampleDynamicObjectJS : MonoBehaviour {
 
 		Edelweiss.DecalSystem.DecalProjector decalProjector = new Edelweiss.DecalSystem.DecalProjector(position, rotation, decalScale, cullingAngle, meshOffset, 0, 0);
 		m_DecalsMesh.AddProjector(decalProjector);
-		m_DecalsMesh.Add(mesh, renderer.transform.worldToLocalMatrix, renderer.transform.localToWorldMatrix);
+		m_DecalsMesh.Add(mesh, transform.worldToLocalMatrix, transform.localToWorldMatrix);
 		m_DecalsMeshCutter.CutDecalsPlanes(m_DecalsMesh);
 		m_DecalsMesh.OffsetActiveProjectorVertices();
 		m_Decals.UpdateDecalsMeshes(m_DecalsMesh);

@@ -313,6 +313,13 @@ public class GameTests
 		var mark = Assert.Single(Marks("Decals"));
 		Assert.IsType<Mesh>(mark.target);
 		Assert.Equal(-1, mark.position.z, 3);
+
+		// An invisible collision mesh, with no renderer, is marked too.
+		var collisionMesh = new GameObject("Collision mesh");
+		collisionMesh.transform.position = new Vector3(-10, 1, 0);
+		collisionMesh.AddComponent<MeshCollider>().sharedMesh = new Mesh();
+		Fire(-10, 1, 0);
+		Assert.Equal(2, Marks("Decals").Count);
 	}
 
 	[Fact]
@@ -351,5 +358,19 @@ public class GameTests
 		Assert.Single(Marks("Crate Decals"));
 		Assert.Empty(Marks("Decals"));
 		Assert.Equal("Crate", Host.All<DS_Decals>().Single(d => d.gameObject.name == "Crate Decals(Clone)").transform.parent.gameObject.name);
+
+		// A rigidbody without the dynamic-object script takes no mark; one with it and no renderer does.
+		var barrel = new GameObject("Barrel");
+		barrel.transform.position = new Vector3(-10, 1, 0);
+		barrel.AddComponent<Rigidbody>();
+		barrel.AddComponent<MeshCollider>().sharedMesh = new Mesh();
+		Fire(-10, 1, 0);
+		Assert.Single(Marks("Crate Decals"));
+		var prefab = new GameObject("Barrel Decals");
+		prefab.AddComponent<DS_Decals>();
+		prefab.SetActive(false);
+		barrel.AddComponent<BulletExampleDynamicObjectJS>().decalsPrefab = prefab;
+		Fire(-10, 1, 0);
+		Assert.Single(Marks("Barrel Decals"));
 	}
 }
