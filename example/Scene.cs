@@ -87,7 +87,7 @@ public class Scene
 		return behaviour;
 	}
 
-	static GameObject Box(string name, Vector3 position, Vector3 size)
+	public static GameObject Box(string name, Vector3 position, Vector3 size)
 	{
 		var box = new GameObject(name);
 		box.transform.position = position;
@@ -96,7 +96,7 @@ public class Scene
 	}
 
 	// A prefab is an asset, not a part of the scene: it stays inactive, and its clones are active.
-	static GameObject DecalsPrefab(string name, int uvRectangles)
+	public static GameObject DecalsPrefab(string name, int uvRectangles)
 	{
 		var prefab = new GameObject(name);
 		prefab.AddComponent<DS_Decals>().uvRectangles = new Rect[uvRectangles];

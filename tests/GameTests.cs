@@ -315,8 +315,7 @@ public class GameTests
 		Assert.Equal(-1, mark.position.z, 3);
 
 		// An invisible collision mesh, with no renderer, is marked too.
-		var collisionMesh = new GameObject("Collision mesh");
-		collisionMesh.transform.position = new Vector3(-10, 1, 0);
+		var collisionMesh = Scene.Box("Collision mesh", new Vector3(-10, 1, 0), Vector3.one);
 		collisionMesh.AddComponent<MeshCollider>().sharedMesh = new Mesh();
 		Fire(-10, 1, 0);
 		Assert.Equal(2, Marks("Decals").Count);
@@ -360,16 +359,12 @@ public class GameTests
 		Assert.Equal("Crate", Host.All<DS_Decals>().Single(d => d.gameObject.name == "Crate Decals(Clone)").transform.parent.gameObject.name);
 
 		// A rigidbody without the dynamic-object script takes no mark; one with it and no renderer does.
-		var barrel = new GameObject("Barrel");
-		barrel.transform.position = new Vector3(-10, 1, 0);
+		var barrel = Scene.Box("Barrel", new Vector3(-10, 1, 0), Vector3.one);
 		barrel.AddComponent<Rigidbody>();
 		barrel.AddComponent<MeshCollider>().sharedMesh = new Mesh();
 		Fire(-10, 1, 0);
 		Assert.Single(Marks("Crate Decals"));
-		var prefab = new GameObject("Barrel Decals");
-		prefab.AddComponent<DS_Decals>();
-		prefab.SetActive(false);
-		barrel.AddComponent<BulletExampleDynamicObjectJS>().decalsPrefab = prefab;
+		barrel.AddComponent<BulletExampleDynamicObjectJS>().decalsPrefab = Scene.DecalsPrefab("Barrel Decals", 1);
 		Fire(-10, 1, 0);
 		Assert.Single(Marks("Barrel Decals"));
 	}
